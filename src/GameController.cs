@@ -175,11 +175,10 @@ public class GameController : MonoBehaviour {
 			return;	
 		}
 		
-		HandleTouchActions();
-		
 		if(!m_bGameOver)
 		{
 			
+		HandleTouchActions();
 		UpdateObstacles();
 			
 		
@@ -384,14 +383,14 @@ public class GameController : MonoBehaviour {
 		
 		int Yvalue = m_paternSequenceIndex ;
 		
-		// After the last but one entry the order is over and patterns are picked at random;
-		// Random.Range with ints excludes the upper bound, so the final entry is never picked.
-		if(m_paternSequenceIndex < m_paternSequence.Length - 1)
+		// After the last entry the order is over and patterns are picked at random from all of it;
+		// Random.Range with ints excludes the upper bound.
+		if(m_paternSequenceIndex < m_paternSequence.Length)
 		{
 				m_paternSequenceIndex++;
 		}else
 		{
-			Yvalue =  Random.Range(0, m_paternSequence.Length - 1);
+			Yvalue =  Random.Range(0, m_paternSequence.Length);
 		}
 		int selectedPaternType = m_paternSequence[Yvalue] ;
 		
@@ -575,6 +574,7 @@ public class GameController : MonoBehaviour {
 																		m_pauseScreenPrefab.transform.position.z), m_pauseScreenPrefab.transform.rotation );
 					
 				}
+				TouchCanceled(position);
 				return;
 		}
 			
@@ -590,6 +590,7 @@ public class GameController : MonoBehaviour {
 				m_SpriteSheet.m_BSliding = false;
 				m_SpriteSheet.SetAnimationIndex(0);
 			}
+			TouchCanceled(position);
 	}
 	
 	void TouchCanceled(Vector3 position)
