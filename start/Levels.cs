@@ -32,10 +32,8 @@ public static class Levels
 		Camera camera = MakeCamera("Camera", 0, "MainCamera");
 		Engine.Add(camera.gameObject);
 
-		GameObject menu = new GameObject("MenuController");
-		menu.tag = "GameController";
-		MenuController controller = menu.AddComponent<MenuController>();
-		AudioSource music = menu.AddComponent<AudioSource>();
+		MenuController controller = Controller<MenuController>("MenuController");
+		AudioSource music = controller.gameObject.AddComponent<AudioSource>();
 		music.clip = Asset<AudioClip>("menu_music");
 		music.playOnAwake = false;
 		controller.m_ButtonSound = Asset<AudioClip>("button");
@@ -50,7 +48,7 @@ public static class Levels
 		controller.m_SoundONTexture = controller.m_SoundButton.GetComponent<ButtonState>().m_texture2;
 		GameObject adsBar = new GameObject("AdsBar");
 		controller.m_adsBarController = adsBar.AddComponent<TGAdsBarController>();
-		Engine.Add(menu);
+		Engine.Add(controller.gameObject);
 		Engine.Add(adsBar);
 
 		Engine.Add(Button("PlayButton", 0, 1.5f));
@@ -81,10 +79,8 @@ public static class Levels
 		spriteSheet.m_runFrames = new string[] { "run_1", "run_2", "run_3", "run_4" };
 		spriteSheet.m_slideFrames = new string[] { "slide_1", "slide_2", "slide_3" };
 
-		GameObject game = new GameObject("GameController");
-		game.tag = "GameController";
-		GameController controller = game.AddComponent<GameController>();
-		game.AddComponent<AudioSource>().clip = Asset<AudioClip>("game_music");
+		GameController controller = Controller<GameController>("GameController");
+		controller.gameObject.AddComponent<AudioSource>().clip = Asset<AudioClip>("game_music");
 		controller.m_player = player;
 		controller.m_camera1 = camera1;
 		controller.m_camera2 = camera2;
@@ -113,7 +109,7 @@ public static class Levels
 		Engine.Add(camera1.gameObject);
 		Engine.Add(camera2.gameObject);
 		Engine.Add(Quad("Sky", 0, 100, 10, 15, 10, "sky"));
-		Engine.Add(game);
+		Engine.Add(controller.gameObject);
 	}
 
 	static void BuildHighScores()
@@ -121,9 +117,7 @@ public static class Levels
 		Camera camera = MakeCamera("Camera", 0, "MainCamera");
 		Engine.Add(camera.gameObject);
 
-		GameObject scores = new GameObject("HighScores");
-		scores.tag = "GameController";
-		HighScores controller = scores.AddComponent<HighScores>();
+		HighScores controller = Controller<HighScores>("HighScores");
 		for(int i = 0; i < 10; i++)
 		{
 			controller.m_names[i] = Text("Name" + (i + 1), -2, 3.4f - 0.65f * i, null);
@@ -139,7 +133,7 @@ public static class Levels
 		controller.m_BackgroundPrefab = Background();
 		controller.m_Pattern1 = Pattern(1);
 		Engine.Add(controller.m_title.gameObject);
-		Engine.Add(scores);
+		Engine.Add(controller.gameObject);
 
 		Engine.Add(Button("RetryButton", -2.5f, -4));
 		Engine.Add(Button("MenuButton", 0, -4));
@@ -153,6 +147,16 @@ public static class Levels
 		T asset = new T();
 		asset.name = name;
 		return asset;
+	}
+
+	/// <summary>
+	/// The level's script on an object tagged GameController, where the popups and obstacles find it.
+	/// </summary>
+	static T Controller<T>(string name) where T : MonoBehaviour, new()
+	{
+		GameObject controller = new GameObject(name);
+		controller.tag = "GameController";
+		return controller.AddComponent<T>();
 	}
 
 	static Camera MakeCamera(string name, float y, string tag)
