@@ -43,9 +43,10 @@ public static class Levels
 		controller.m_BackgroundPrefab = Background();
 		controller.m_Pattern1 = Pattern(1);
 		controller.m_SoundButton = Button("SoundButton", 4, -1.5f, "sound_off", "sound_on");
-		controller.m_SoundButton.GetComponent<ButtonState>().m_isToggle = true;
-		controller.m_SoundOFFTexture = controller.m_SoundButton.GetComponent<ButtonState>().m_texture1;
-		controller.m_SoundONTexture = controller.m_SoundButton.GetComponent<ButtonState>().m_texture2;
+		ButtonState sound = controller.m_SoundButton.GetComponent<ButtonState>();
+		sound.m_isToggle = true;
+		controller.m_SoundOFFTexture = sound.m_texture1;
+		controller.m_SoundONTexture = sound.m_texture2;
 		GameObject adsBar = new GameObject("AdsBar");
 		controller.m_adsBarController = adsBar.AddComponent<TGAdsBarController>();
 		Engine.Add(controller.gameObject);

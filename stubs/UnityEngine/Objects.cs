@@ -29,18 +29,14 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>
+		/// Takes a GameObject, with its children, out of the level.
+		/// </summary>
 		public static void Destroy(Object o)
 		{
-			GameObject gameObject = o as GameObject;
-			if(gameObject != null)
-			{
-				gameObject.transform.parent = null;
-				Engine.s_roots.Remove(gameObject);
-			}
-			else
-			{
-				((Component)o).gameObject.m_components.Remove((Component)o);
-			}
+			GameObject gameObject = (GameObject)o;
+			gameObject.transform.parent = null;
+			Engine.s_roots.Remove(gameObject);
 			o.m_destroyed = true;
 		}
 	}
