@@ -45,15 +45,14 @@ public class BackWork : MonoBehaviour {
 		{
 			string jsonText = string.Empty;
 			
-			// Each entry is a Resources path without extension; a missing asset makes the .text
-			// access below throw.
+			// Each entry is a Resources path without extension; a missing asset ends parsing here.
 			TextAsset JSONTextAsset = Resources.Load(atlasJSONs[i], typeof(TextAsset)) as TextAsset;
-			StringReader jsonStringReader = new StringReader(JSONTextAsset.text);
-			if (jsonStringReader == null)
+			if (JSONTextAsset == null)
 			{
 				Debug.Log("puzzles.txt not found or not readable");
 				return;
 			}
+			StringReader jsonStringReader = new StringReader(JSONTextAsset.text);
 			while(true) 
 			{ 
 				string line = jsonStringReader.ReadLine();

@@ -83,9 +83,9 @@ public class HighScores : MonoBehaviour
        	LoadScoresFromPrefs();
 
 		int t_CurrentScore = 0;
-		// The stored value must parse as an integer; Convert.ToInt32 turns an empty string into an
-		// exception instead of zero.
-		if ( PreviewLabs.PlayerPrefs.GetString("CurrentScore") != null )
+		// The stored value must parse as an integer; before any run it is an empty string, which
+		// leaves the score at zero.
+		if ( !string.IsNullOrEmpty( PreviewLabs.PlayerPrefs.GetString("CurrentScore") ) )
 		{
 			t_CurrentScore = System.Convert.ToInt32( PreviewLabs.PlayerPrefs.GetString("CurrentScore") );
 		}

@@ -52,10 +52,13 @@ namespace PreviewLabs
 			Values()[key] = value;
 		}
 
+		/// <summary>
+		/// A key never set reads as an empty string, as in the engine's own PlayerPrefs.
+		/// </summary>
 		public static string GetString(string key)
 		{
 			string value;
-			return Values().TryGetValue(key, out value) ? value : null;
+			return Values().TryGetValue(key, out value) ? value : "";
 		}
 
 		public static void Flush()

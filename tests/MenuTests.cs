@@ -65,6 +65,7 @@ public class MenuTests : GameTest
 		Assert.Equal(0, PreviewLabs.PlayerPrefs.GetInt("ShowReplay", 1));
 
 		Engine.Wait(1);
+		Assert.Equal("1", Find<TextMesh>("Name1").text);
 		Assert.Equal(100, Find("RetryButton").transform.position.x);
 		Assert.Equal(2.5f, Find("MenuButton").transform.position.x);
 	}
