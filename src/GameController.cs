@@ -134,13 +134,13 @@ public class GameController : MonoBehaviour {
 		// The second camera's speed is one ninth of the main camera's, e.g. 5 / 9 ≈ 0.56.
 		m_Camera2Speed = (m_CameraSpeed / 9.0f);
 		
-		m_controller = (CharacterController)m_player.GetComponent<CharacterController>();
+		m_controller = m_player.GetComponent<CharacterController>();
 		
 		m_ControllerHeight = m_controller.height ;
 		
 		m_ControllerYPosition = m_controller.transform.position.y ;
 		
-		m_SpriteSheet = (SpriteSheet) m_controller.GetComponent<SpriteSheet>() ;
+		m_SpriteSheet = m_controller.GetComponent<SpriteSheet>() ;
 		m_PlayerYPosition  = m_player.transform.position.y ;
 		
 		Object.Instantiate(m_HelpPrefabObject ,m_HelpPrefabObject.transform.position, m_HelpPrefabObject.transform.rotation );
