@@ -379,9 +379,9 @@ public class GameController : MonoBehaviour {
 		if(m_Obstacles.Count > 0)
 		{
 			
-		//ObtainY - 1 because we have not loaded 0 Y and m_Obstacles is also 0 based arrayList.
+		//selectedPaternType - 1 because we have not loaded type 0 and m_Obstacles is also 0 based arrayList.
 		
-		int Yvalue = m_paternSequenceIndex ;
+		int sequenceIndex = m_paternSequenceIndex ;
 		
 		// After the last entry the order is over and patterns are picked at random from all of it;
 		// Random.Range with ints excludes the upper bound.
@@ -390,9 +390,9 @@ public class GameController : MonoBehaviour {
 				m_paternSequenceIndex++;
 		}else
 		{
-			Yvalue =  Random.Range(0, m_paternSequence.Length);
+			sequenceIndex =  Random.Range(0, m_paternSequence.Length);
 		}
-		int selectedPaternType = m_paternSequence[Yvalue] ;
+		int selectedPaternType = m_paternSequence[sequenceIndex] ;
 		
 		ArrayList patternArraylist = (ArrayList)m_Obstacles[selectedPaternType - 1] ;
 		// Throws if all three pooled copies of this type are already in play.
@@ -596,11 +596,11 @@ public class GameController : MonoBehaviour {
 	void TouchCanceled(Vector3 position)
 	{
 		// A canceled touch releases every button, since the touched one is unknown.
-		GameObject[] m_ButtonGameObjects = GameObject.FindGameObjectsWithTag("Button");
+		GameObject[] buttonObjects = GameObject.FindGameObjectsWithTag("Button");
 		
-		for(int i = 0 ; i < m_ButtonGameObjects.Length ; i++)
+		for(int i = 0 ; i < buttonObjects.Length ; i++)
 		{
-		ButtonState buttonState = m_ButtonGameObjects[i].GetComponent<ButtonState>();
+		ButtonState buttonState = buttonObjects[i].GetComponent<ButtonState>();
 		buttonState.TouchUp();
 		}
 		
