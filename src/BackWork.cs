@@ -101,11 +101,11 @@ public class BackWork : MonoBehaviour {
 					}
 				}
 				
-				IDictionary meataData = (IDictionary)dataDict["meta"];
+				IDictionary metaData = (IDictionary)dataDict["meta"];
 				
-				if(meataData != null)
+				if(metaData != null)
 				{
-					IDictionary size = (IDictionary)meataData["size"];
+					IDictionary size = (IDictionary)metaData["size"];
 					
 					if(size != null)
 					{
